@@ -160,10 +160,10 @@ namespace BelvoDor
                 // is reported.
                 if (CurrentPage == PageCount)
                 {
-                    // Example: on page 3 with a page size of 10 the page starts at item 20, so 25
-                    // items leave 5 on the page, below 10.
+                    // The count already holds the new item. Example: on page 3 with a page size of
+                    // 10 the page starts at item 20, so 30 items leave 10 on the page, which fits.
                     int startLocation = (CurrentPage - 1) * PageSize;
-                    if (_list.Count - startLocation < PageSize)
+                    if (_list.Count - startLocation <= PageSize)
                     {
                         ((T)DataSource).Add(_list[e.NewIndex]);
                     }
@@ -397,8 +397,11 @@ namespace BelvoDor
                     pd.SetValue(sortable, false);
                 }
             }
-            // The sorted copy becomes the source that later paging and index lookups read.
+            // The sorted copy becomes the source that later paging and index lookups read, and
+            // its changes are followed in place of the old list's.
+            _list.ListChanged -= PaginatedListChanged;
             _list = sortable;
+            _list.ListChanged += PaginatedListChanged;
             ResetPage();
         }
 
