@@ -83,13 +83,12 @@ namespace BelvoDor {
         }
 
         /// <summary>
-        /// Clicks still raise events when a half is disabled; the enabled flags only affect
-        /// painting.
+        /// A click raises the event of its half only while that half is enabled.
         /// </summary>
         protected override void OnMouseClick(MouseEventArgs e) {
             if(e.X < this.Width / 2) {
-                this._prevButton?.Invoke(this, new System.EventArgs());
-            } else {
+                if(this.mLeftEnabled) this._prevButton?.Invoke(this, new System.EventArgs());
+            } else if(this.mRightEnabled) {
                 this._nextButton?.Invoke(this, new System.EventArgs());
             }
         }

@@ -198,41 +198,11 @@ namespace BelvoDor
             return false;
         }
         /// <summary>
-        /// Fails only when some shared part is smaller and ignores the order of precedence. For
-        /// example, "2.0" &gt;= "1.5" returns false because the minor 0 &lt; 5 after the majors
-        /// were only checked for being smaller.
+        /// True exactly when left &lt; right is false, so "2.0" &gt;= "1.5" holds.
         /// </summary>
         public static bool operator >=(Version left, Version right)
         {
-            if (left.Major != null && right.Major != null)
-            {
-                if (left.Major.Value < right.Major.Value)
-                {
-                    return false;
-                }
-            }
-            if (left.Minor != null && right.Minor != null)
-            {
-                if (left.Minor.Value < right.Minor.Value)
-                {
-                    return false;
-                }
-            }
-            if (left.Build != null && right.Build != null)
-            {
-                if (left.Build.Value < right.Build.Value)
-                {
-                    return false;
-                }
-            }
-            if (left.Revision != null && right.Revision != null)
-            {
-                if (left.Revision.Value < right.Revision.Value)
-                {
-                    return false;
-                }
-            }
-            return true;
+            return !(left < right);
         }
         public static bool operator <(Version left, Version right)
         {
@@ -283,40 +253,11 @@ namespace BelvoDor
             return false;
         }
         /// <summary>
-        /// Mirrors &gt;=. A later smaller part can return false even when an earlier part is
-        /// already smaller, so "1.5" &lt;= "2.0" is false.
+        /// True exactly when left &gt; right is false, so "1.5" &lt;= "2.0" holds.
         /// </summary>
         public static bool operator <=(Version left, Version right)
         {
-            if (left.Major != null && right.Major != null)
-            {
-                if (left.Major.Value > right.Major.Value)
-                {
-                    return false;
-                }
-            }
-            if (left.Minor != null && right.Minor != null)
-            {
-                if (left.Minor.Value > right.Minor.Value)
-                {
-                    return false;
-                }
-            }
-            if (left.Build != null && right.Build != null)
-            {
-                if (left.Build.Value > right.Build.Value)
-                {
-                    return false;
-                }
-            }
-            if (left.Revision != null && right.Revision != null)
-            {
-                if (left.Revision.Value > right.Revision.Value)
-                {
-                    return false;
-                }
-            }
-            return true;
+            return !(left > right);
         }
         #endregion
 
