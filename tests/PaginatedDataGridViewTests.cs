@@ -137,3 +137,29 @@ namespace BelvoDor.Tests
         }
     }
 }
+
+namespace BelvoDor.Tests
+{
+    public class SortableBindingListTests
+    {
+        [Fact]
+        public void APlainGridsHeaderClickReordersTheList()
+        {
+            var list = new SortableBindingList<Item>
+            {
+                new Item { Id = 2 }, new Item { Id = 3 }, new Item { Id = 1 }
+            };
+            var grid = new DataGridViewEx { DataSource = list };
+            using (Ui.Show(grid))
+            {
+                grid.Sort(grid.Columns["Id"], ListSortDirection.Descending);
+                Assert.Equal(new[] { 3, 2, 1 }, list.Select(i => i.Id));
+
+                list.ManualSort = false;
+                grid.Sort(grid.Columns["Id"], ListSortDirection.Ascending);
+                Assert.Equal(new[] { 3, 2, 1 }, list.Select(i => i.Id));
+                Assert.Equal(SortOrder.Ascending, grid.Columns["Id"].HeaderCell.SortGlyphDirection);
+            }
+        }
+    }
+}
