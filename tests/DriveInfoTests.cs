@@ -24,6 +24,7 @@ namespace BelvoDor.Tests
         {
             long available, total, free;
             Assert.Throws<Win32Exception>(() => DriveInfo.GetInfo("/no/such/folder", out available, out total, out free));
+            Assert.Equal(0, DriveInfo.GetInfo("/no/such/folder").Total);
         }
     }
 }
