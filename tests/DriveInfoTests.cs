@@ -1,8 +1,5 @@
 using System.ComponentModel;
-using BelvoDor;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace BelvoDor.Tests
 {

@@ -2,6 +2,10 @@ using System;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
+using Xunit;
+
+// The controls are made and driven on one thread at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace BelvoDor.Tests
 {
