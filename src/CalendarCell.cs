@@ -55,7 +55,6 @@ namespace BelvoDor
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
             CalendarEditingControl control = (CalendarEditingControl)DataGridView.EditingControl;
-            control.EditingControlDataGridView = DataGridView;
             control.ApplyCellStyleToEditingControl(dataGridViewCellStyle);
             object value = GetValue(rowIndex);
             control.Value = value is DateTime ? (DateTime)value : DateTime.Now;
