@@ -170,10 +170,19 @@ namespace BelvoDor
                 }
                 _pageCountChange?.Invoke(this, new PageCountEventArgs(CurrentPage, PageCount));
             }
-            else if(e.ListChangedType == ListChangedType.ItemDeleted)
+            else if(e.ListChangedType == ListChangedType.ItemDeleted || e.ListChangedType == ListChangedType.Reset)
             {
-                // A deletion shifts items across page boundaries, so the whole page is rebuilt.
-                ResetPage();
+                // A deletion or reset shifts items across page boundaries, so the whole page is
+                // rebuilt, on the last page still there if the current one is gone.
+                if (CurrentPage > PageCount)
+                {
+                    CurrentPage = PageCount;
+                }
+                else
+                {
+                    ResetPage();
+                }
+                _pageCountChange?.Invoke(this, new PageCountEventArgs(CurrentPage, PageCount));
             }
         }
 
@@ -255,11 +264,16 @@ namespace BelvoDor
         /// <summary>
         /// Sorts the whole list, not just the shown page, then shows the current page of the
         /// result. Column name and direction are kept so ResetPage can sort each rebuilt page the
-        /// same way. Property descriptors are read from _list[0], so the list must hold at least
-        /// one item.
+        /// same way. Property descriptors are read from _list[0], so an empty list is left as it
+        /// is.
         /// </summary>
         public override void Sort(DataGridViewColumn dataGridViewColumn, ListSortDirection direction)
         {
+            // An empty list has nothing to sort.
+            if (_list == null || _list.Count == 0)
+            {
+                return;
+            }
             sortColumn = dataGridViewColumn.Name;
             sortDirection = direction;
             var pdc = TypeDescriptor.GetProperties(_list[0]);
@@ -397,11 +411,12 @@ namespace BelvoDor
                     pd.SetValue(sortable, false);
                 }
             }
-            // The sorted copy becomes the source that later paging and index lookups read, and
-            // its changes are followed in place of the old list's.
-            _list.ListChanged -= PaginatedListChanged;
-            _list = sortable;
-            _list.ListChanged += PaginatedListChanged;
+            // The sorted order is written back into the caller's list, which later paging and
+            // index lookups read and whose changes are still followed.
+            for (int i = 0; i < sortable.Count; i++)
+            {
+                _list[i] = sortable[i];
+            }
             ResetPage();
         }
 

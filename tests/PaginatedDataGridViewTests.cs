@@ -115,15 +115,39 @@ namespace BelvoDor.Tests
         public void ItemsAddedAfterASortReachThePage()
         {
             grid.PageSize = 10;
-            grid.PaginatedDataSource = Items(25);
+            var list = Items(25);
+            grid.PaginatedDataSource = list;
             grid.CurrentPage = 3;
             grid.Sort(grid.Columns["Id"], ListSortDirection.Descending);
             events.Clear();
 
-            grid.PaginatedDataSource.Add(new Item { Id = 99 });
+            list.Add(new Item { Id = 99 });
 
             Assert.Equal(new[] { 4, 3, 2, 1, 0, 99 }, Shown());
             Assert.Equal(new[] { "count 3/3" }, events);
+            list.RemoveAt(20);
+            Assert.Equal(new[] { 3, 2, 1, 0, 99 }, Shown());
+        }
+
+        [Fact]
+        public void EmptyingTheLastPageMovesBack()
+        {
+            grid.PageSize = 10;
+            var list = Items(21);
+            grid.PaginatedDataSource = list;
+            grid.CurrentPage = 3;
+            events.Clear();
+
+            list.RemoveAt(20);
+            Assert.Equal(2, grid.CurrentPage);
+            Assert.Equal(Enumerable.Range(10, 10), Shown());
+            Assert.Equal(new[] { "page 2/2", "count 2/2" }, events);
+
+            list.Clear();
+            Assert.Equal(1, grid.CurrentPage);
+            Assert.Empty(Shown());
+            grid.Sort(grid.Columns["Id"], ListSortDirection.Ascending);
+            Assert.Empty(Shown());
         }
 
         [Fact]
