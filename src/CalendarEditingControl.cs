@@ -120,12 +120,15 @@ namespace BelvoDor
         {
         }
 
-        // Sets EditingControlValueChanged to true when the value changes.
+        // Sets EditingControlValueChanged to true when the value changes, and tells the grid that
+        // its current cell is dirty, so the new date is committed.
         protected override void OnValueChanged(EventArgs eventArgs)
         {
             // The flag is set before the base event so handlers of ValueChanged already see the
             // control marked dirty.
             this.valueIsChanged = true;
+            // Under Mono the grid is handed in only after the cell sets the first value.
+            this.EditingControlDataGridView?.NotifyCurrentCellDirty(true);
             base.OnValueChanged(eventArgs);
         }
 
