@@ -49,10 +49,10 @@ namespace BelvoDor
                 return;
             }
 
-            // New pens and brushes are created on every paint, so color changes show on the next
-            // repaint without keeping extra state.
-            Pen lightPen = new Pen(new SolidBrush(lightColor), 1);
-            Pen darkPen = new Pen(new SolidBrush(darkColor), 1);
+            // New pens are created on every paint and disposed after it, so color changes show on
+            // the next repaint without keeping extra state.
+            Pen lightPen = new Pen(lightColor, 1);
+            Pen darkPen = new Pen(darkColor, 1);
             Rectangle r = DisplayRectangle;
             // DrawRectangle spans Width+1 by Height+1 pixels, so shrinking by one keeps the right
             // and bottom edges inside the control.
@@ -64,6 +64,8 @@ namespace BelvoDor
             // the inner rectangle goes empty or negative.
             r.Inflate(-1, -1);
             e.Graphics.DrawRectangle(lightPen, r);
+            lightPen.Dispose();
+            darkPen.Dispose();
         }
 
         protected override void OnResize(System.EventArgs e)

@@ -107,8 +107,9 @@ namespace BelvoDor
 
             }
 
-            // The bottom panel is added before the calendar so its bottom docking claims space
-            // before the calendar fills the rest.
+            // Docking lays out the last-added control first, so the calendar is brought to the
+            // front below: the bottom panel then claims its space before the calendar fills the
+            // rest.
             this.Controls.Add(this.bottomPanel);
 
             // Make a month calendar
@@ -119,6 +120,7 @@ namespace BelvoDor
                 this.monthCalendar.Name              = "monthCalendar";
 
                 this.Controls.Add(this.monthCalendar);
+                this.monthCalendar.BringToFront();
 
                 // Automatically update the DateChanged event when the user changes
                 // the date

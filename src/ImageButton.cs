@@ -111,7 +111,9 @@ namespace BelvoDor {
             // The CLICK state draws no highlight, so the background looks plain while the button
             // is held down.
             if (mMouseState == MouseState.OVER || mMouseState == MouseState.FADE) {
-                pevent.Graphics.FillRectangle(new SolidBrush(this.ButtonFillColor), this.ClientRectangle);
+                using (SolidBrush brush = new SolidBrush(this.ButtonFillColor)) {
+                    pevent.Graphics.FillRectangle(brush, this.ClientRectangle);
+                }
                 ControlPaint.DrawBorder(pevent.Graphics, this.ClientRectangle, this.ButtonBorderColor, ButtonBorderStyle.Solid);
             }
         }
@@ -123,6 +125,9 @@ namespace BelvoDor {
 		protected override void Dispose(bool disposing) {
 			if(disposing && components != null) {
 				components.Dispose();
+			}
+			if(disposing) {
+				mTimer.Dispose();
 			}
 			base.Dispose(disposing);
 		}

@@ -86,6 +86,7 @@ namespace BelvoDor {
         /// A click raises the event of its half only while that half is enabled.
         /// </summary>
         protected override void OnMouseClick(MouseEventArgs e) {
+            base.OnMouseClick(e);
             if(e.X < this.Width / 2) {
                 if(this.mLeftEnabled) this._prevButton?.Invoke(this, new System.EventArgs());
             } else if(this.mRightEnabled) {

@@ -118,7 +118,11 @@ namespace BelvoDor
 						catch (IOException)
 						{
 							// A file that cannot be deleted stays listed, so a later call retries
-							// it.
+							// it; so does one that is read-only or denied, below.
+							continue;
+						}
+						catch (UnauthorizedAccessException)
+						{
 							continue;
 						}
 					}

@@ -72,8 +72,11 @@ namespace BelvoDor
                     //skip "build" and whitespace
                     version = version.Substring(5).TrimStart();
                     // The build number becomes the next dotted part. After "2.1" it is Build, and
-                    // after "2.1.3" it is Revision.
-                    versionNum += ".";
+                    // after "2.1.3" it is Revision. With no number after the word, no part is added.
+                    if (version.Length > 0 && Char.IsNumber(version[0]))
+                    {
+                        versionNum += ".";
+                    }
                     while (version.Length > 0 && (Char.IsNumber(version[0]) || version[0] == '.'))
                     {
                         versionNum += version[0];
