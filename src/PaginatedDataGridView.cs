@@ -269,7 +269,6 @@ namespace BelvoDor
         /// </summary>
         public override void Sort(DataGridViewColumn dataGridViewColumn, ListSortDirection direction)
         {
-            // An empty list has nothing to sort.
             if (_list == null || _list.Count == 0)
             {
                 return;
