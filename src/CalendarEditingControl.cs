@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace BelvoDor
 {
     /// <summary>
-    /// This is the class that handles actually editing the CalendarTextBox. It wraps
+    /// This is the class that handles actually editing a CalendarCell. It wraps
     /// a DateTimePicker control so we can control programmatically when it disappears.
     /// </summary>
     class CalendarEditingControl : DateTimePicker, IDataGridViewEditingControl
@@ -78,7 +78,7 @@ namespace BelvoDor
         /// <summary>
         /// Returns the same text as EditingControlFormattedValue; the context argument is not used.
         /// </summary>
-        public object GetEditingControlFormattedValue(DataGridViewDataErrorContexts g)
+        public object GetEditingControlFormattedValue(DataGridViewDataErrorContexts context)
         {
             if (this.Format == DateTimePickerFormat.Short)
                 return this.Value.ToShortDateString();
@@ -95,7 +95,7 @@ namespace BelvoDor
         }
 
         // Determines whether the editing control needs to process the indicated key.
-        public bool EditingControlWantsInputKey(Keys key, bool b)
+        public bool EditingControlWantsInputKey(Keys key, bool dataGridViewWantsInputKey)
         {
             // Navigation keys stay in the picker so the user can move between date parts and
             // change them; all other keys go to the grid.
@@ -116,7 +116,7 @@ namespace BelvoDor
             return false;
         }
 
-        public void PrepareEditingControlForEdit(bool b)
+        public void PrepareEditingControlForEdit(bool selectAll)
         {
         }
 
