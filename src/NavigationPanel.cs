@@ -8,12 +8,12 @@ namespace BelvoDor {
     /// half paints normal, hover-highlighted or disabled on its own.
     /// </summary>
     public class NavigationPanel: Panel {
-        public event System.EventHandler<System.EventArgs> Previous { add { _prevButton += value; } remove { _prevButton -= value; } }
-        public event System.EventHandler<System.EventArgs> Next { add { _nextButton += value; } remove { _nextButton -= value; } }
+        public event System.EventHandler<System.EventArgs> Previous { add { _previous += value; } remove { _previous -= value; } }
+        public event System.EventHandler<System.EventArgs> Next { add { _next += value; } remove { _next -= value; } }
         private Brush mNormal, mHighlight, mDisabled;
         private bool mMouseLeft, mMouseRight, mLeftEnabled = true, mRightEnabled = true;
-        private System.EventHandler<System.EventArgs> _prevButton;
-        private System.EventHandler<System.EventArgs> _nextButton;
+        private System.EventHandler<System.EventArgs> _previous;
+        private System.EventHandler<System.EventArgs> _next;
 
         public NavigationPanel()
             : base() {
@@ -88,9 +88,9 @@ namespace BelvoDor {
         protected override void OnMouseClick(MouseEventArgs e) {
             base.OnMouseClick(e);
             if(e.X < this.Width / 2) {
-                if(this.mLeftEnabled) this._prevButton?.Invoke(this, new System.EventArgs());
+                if(this.mLeftEnabled) this._previous?.Invoke(this, new System.EventArgs());
             } else if(this.mRightEnabled) {
-                this._nextButton?.Invoke(this, new System.EventArgs());
+                this._next?.Invoke(this, new System.EventArgs());
             }
         }
         protected override void Dispose(bool disposing) {
