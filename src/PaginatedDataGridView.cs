@@ -119,7 +119,7 @@ namespace BelvoDor
                 }
                 // Rounds up so a partial last page counts, e.g. 25 items with a page size of 10
                 // give 3 pages.
-                return (int)Math.Ceiling((double)_list.Count / (double)PageSize);
+                return (int)Math.Ceiling((double)_list.Count / PageSize);
             }
         }
 
@@ -203,19 +203,19 @@ namespace BelvoDor
                 // 10 items.
                 int startLocation = (CurrentPage - 1) * PageSize;
 
-                var returnedValue = _list.Skip(startLocation).Take(PageSize).ToList();
+                var pageItems = _list.Skip(startLocation).Take(PageSize).ToList();
                 T sortable = default;
                 // T is built through a constructor taking IEnumerable<S> when it has one.
                 // Otherwise the parameterless constructor from the new() constraint is used and
                 // the items are added one by one.
                 if (typeof(T).GetConstructor(new[] { typeof(IEnumerable<S>) }) != null)
                 {
-                    sortable = (T)Activator.CreateInstance(typeof(T), returnedValue);
+                    sortable = (T)Activator.CreateInstance(typeof(T), pageItems);
                 }
                 else
                 {
                     sortable = (T)Activator.CreateInstance(typeof(T));
-                    foreach (var s in returnedValue)
+                    foreach (var s in pageItems)
                     {
                         sortable.Add(s);
                     }
@@ -277,18 +277,18 @@ namespace BelvoDor
             sortDirection = direction;
             var pdc = TypeDescriptor.GetProperties(_list[0]);
             var pd = pdc[dataGridViewColumn.DataPropertyName];
-            PropertyDescriptor pdd = null;
+            PropertyDescriptor displayProperty = null;
             // For drop-down columns the sort key is the value's DisplayMember text rather than the
             // bound value itself.
             if (dataGridViewColumn is DataGridViewComboBoxColumn)
             {
-                var foo = pd.GetValue(_list[0]);
+                var firstValue = pd.GetValue(_list[0]);
                 // List values have no DisplayMember of their own. Their descriptor is resolved
                 // later from the first element of a non-empty list.
-                if (!(foo is System.Collections.IList)) 
+                if (!(firstValue is System.Collections.IList)) 
                 {
-                    pdc = TypeDescriptor.GetProperties(foo);
-                    pdd = pdc[((DataGridViewComboBoxColumn)dataGridViewColumn).DisplayMember];
+                    pdc = TypeDescriptor.GetProperties(firstValue);
+                    displayProperty = pdc[((DataGridViewComboBoxColumn)dataGridViewColumn).DisplayMember];
                 }
             }
             IEnumerable<S> orderedList;
@@ -303,17 +303,17 @@ namespace BelvoDor
                         {
                             if (((System.Collections.IList)value).Count > 0)
                             {
-                                // pdd is captured by the lambda, so once it is resolved it is
-                                // reused for every later item.
-                                if (pdd == null)
+                                // displayProperty is captured by the lambda, so once it is resolved it
+                                // is reused for every later item.
+                                if (displayProperty == null)
                                 {
                                     var firstItem = ((System.Collections.IList)value)[0];
                                     pdc = TypeDescriptor.GetProperties(firstItem);
-                                    pdd = pdc[((DataGridViewComboBoxColumn)dataGridViewColumn).DisplayMember];
+                                    displayProperty = pdc[((DataGridViewComboBoxColumn)dataGridViewColumn).DisplayMember];
                                 }
-                                if(pdd != null)
+                                if(displayProperty != null)
                                 {
-                                    return pdd.GetValue(((System.Collections.IList)value)[0]);
+                                    return displayProperty.GetValue(((System.Collections.IList)value)[0]);
                                 }
                                 // Empty lists and items without a display member give a null key.
                                 return null;
@@ -325,9 +325,9 @@ namespace BelvoDor
                         }
                         else
                         {
-                            if(pdd != null)
+                            if(displayProperty != null)
                             {
-                                return pdd.GetValue(value);
+                                return displayProperty.GetValue(value);
                             }
                             // With no display member found, the raw value is the key.
                             return value;
@@ -343,15 +343,15 @@ namespace BelvoDor
                         {
                             if (((System.Collections.IList)value).Count > 0)
                             {
-                                if (pdd == null)
+                                if (displayProperty == null)
                                 {
                                     var firstItem = ((System.Collections.IList)value)[0];
                                     pdc = TypeDescriptor.GetProperties(firstItem);
-                                    pdd = pdc[((DataGridViewComboBoxColumn)dataGridViewColumn).DisplayMember];
+                                    displayProperty = pdc[((DataGridViewComboBoxColumn)dataGridViewColumn).DisplayMember];
                                 }
-                                if (pdd != null)
+                                if (displayProperty != null)
                                 {
-                                    return pdd.GetValue(((System.Collections.IList)value)[0]);
+                                    return displayProperty.GetValue(((System.Collections.IList)value)[0]);
                                 }
                                 return null;
                             }
@@ -362,9 +362,9 @@ namespace BelvoDor
                         }
                         else
                         {
-                            if (pdd != null)
+                            if (displayProperty != null)
                             {
-                                return pdd.GetValue(value);
+                                return displayProperty.GetValue(value);
                             }
                             return value;
                         }
