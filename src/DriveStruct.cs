@@ -16,14 +16,14 @@ namespace BelvoDor
         {
             // The out values are byte counts; available can be lower than free when quotas apply
             // to the calling user.
-            var test = NativeMethods.GetDiskFreeSpaceEx(drive, out available, out total, out free);
+            var result = NativeMethods.GetDiskFreeSpaceEx(drive, out available, out total, out free);
             // Any result other than 1 is treated as failure and reported with the thread's last
             // Win32 error code.
-            if (test != 1L)
+            if (result != 1L)
             {
                 throw new Win32Exception(Marshal.GetLastWin32Error());
             }
-            return test;
+            return result;
         }
 
         /// <summary>
@@ -32,11 +32,10 @@ namespace BelvoDor
         /// </summary>
         public static DriveInfoStruct GetInfo(string drive)
         {
-            var free = (long)0;
-            var available = (long)0;
-            var total = (long)0;
-            var result = (long)0;
-            result = NativeMethods.GetDiskFreeSpaceEx(drive, out available, out total, out free);
+            long free;
+            long available;
+            long total;
+            long result = NativeMethods.GetDiskFreeSpaceEx(drive, out available, out total, out free);
             return new DriveInfoStruct(drive, result, available, total, free);
         }
     }
