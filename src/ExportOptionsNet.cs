@@ -15,11 +15,11 @@ namespace BelvoDor
             //default is tab
             string buffer, delim;
             // Non-letter, non-digit characters become "#code#", so a tab becomes "#9#".
-            string tb = encodestr("\t");
+            string encodedTab = encodestr("\t");
             if (!string.IsNullOrEmpty(delimiter))
                 buffer = delimiter;
             else
-                buffer = tb;
+                buffer = encodedTab;
             // Caller strings go through the same decoding, so "#44#" gives "," and plain text
             // passes through unchanged.
             delim  = decodestr(buffer);
@@ -41,9 +41,9 @@ namespace BelvoDor
                 else
                 {
                     //Encode it
-                    var @char = (int) str[i];
+                    var code = (int) str[i];
                     buffer += '#';
-                    buffer += @char;
+                    buffer += code;
                     buffer += '#';
                 }
             }
@@ -71,8 +71,8 @@ namespace BelvoDor
                         temp += str[i];
                     }
                     //convert it
-                    int @char = int.Parse(temp);
-                    buffer += (char) @char;
+                    int code = int.Parse(temp);
+                    buffer += (char) code;
                 }
                 else
                 {
